@@ -55,6 +55,12 @@ public class GameManager : MonoBehaviour
         mapID.text = "Map 0";
     }
 
+    private void OnDestroy()
+    {
+        // The static event outlives this object, as UIManager's do.
+        Controller.LapFinishedEvent -= OnPlayerFinished;
+    }
+
     private void OnPlayerFinished(Controller player)
     {
         switch (gameMode)

@@ -87,5 +87,6 @@ public class UIManager : MonoBehaviour
     {
         GameManager.GameStartedEvent -= OnGameStarted;
         GameManager.GameFinishedEvent -= OnGameFinished;
+        GameManager.StartSearchingEvent -= OnStartSearching;
     }
 }
