@@ -19,7 +19,17 @@ public static class Program
         Start();
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
-            Run(line);
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e)
+            {
+                // A command for a screen that isn't there, or a number that isn't one.
+                Console.WriteLine("can't do that here: " + e.Message);
+            }
+        }
     }
 
     public static void Start()

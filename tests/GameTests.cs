@@ -252,6 +252,7 @@ public class GameTests
         Assert.Equal(1, GameManager.instance.GetLivePlayerCount());
         Assert.True(Racers()[0].IsPlayerAlive());
         Assert.Contains("Finish/Place: 1\nRow 1/Rank: 1.\nRow 1/Name: Player1\nRow 1/You: <you>\nRow 1/XP: +15\nRow 2/Rank: 2.", Program.Screen());
+        Assert.Contains("Row 2/Name: " + GameManager.instance.GetFinishedPlayers()[3].GetPlayerName() + "\n", Program.Screen());
         Assert.Contains("Row 5/Rank: 5.", Program.Screen());
     }
 
