@@ -37,7 +37,7 @@ public class GameTests
             Run("wait 0.1");
     }
 
-    /// <summary>Races until the finish panel opens, tapping all the way when tap is set.</summary>
+    /// <summary>Races until the finish panel opens, tapping before each wall when tap is set.</summary>
     static void RaceToFinish(bool tap)
     {
         SearchUntilRace();
