@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour
         int playerLapCount = collisionPlayer.GetLapCount();
         //if elimination of all competitors is complete
         List<Controller> otherPlayers = players.FindAll(p => p != collisionPlayer && p.IsPlayerAlive() == true && p.GetLapCount() < playerLapCount);
-        if (otherPlayers.Count > 1)
+        if (otherPlayers.Count != 1)
             return;
         Controller deadPlayer = otherPlayers[0];
         deadPlayer.Die();

@@ -53,6 +53,8 @@ public class MovePath : MonoBehaviour
         // Converting to Vector2 drops z, so only x and y take part in the direction test.
         Vector2 pathVector = childPositions[nextIndex] - childPositions[closestIndex];
 
+        // The nearest visible point ahead along that direction is the one the racer ranks by.
+        closestDistance = Mathf.Infinity;
         foreach (Vector3 child in childPositions)
         {
             float distance = Vector3.Distance(player.transform.position, child);

@@ -220,6 +220,10 @@ public class GameTests
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Racers().Select(racer => racer.GetRank()).OrderBy(rank => rank));
         Assert.Equal(5, Racers()[0].GetRank());
         Assert.Contains("InGame/Rank: 5\n", Program.Screen());
+
+        // Just past the path point at x 12, a racer is headed for the next one, at x 16.
+        Racers()[0].transform.position = new Vector3(13, 0.5f, 0);
+        Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<MovePath>().Single().GetRankData(Racers()[0]).closestIndex);
     }
 
     [Fact]
@@ -254,6 +258,27 @@ public class GameTests
         Assert.Contains("Finish/Place: 1\nRow 1/Rank: 1.\nRow 1/Name: Player1\nRow 1/You: <you>\nRow 1/XP: +15\nRow 2/Rank: 2.", Program.Screen());
         Assert.Contains("Row 2/Name: " + GameManager.instance.GetFinishedPlayers()[3].GetPlayerName() + "\n", Program.Screen());
         Assert.Contains("Row 5/Rank: 5.", Program.Screen());
+
+        // Three racers finish two laps before the fourth finishes its first, which knocks out the
+        // fifth; its second lap then leaves no one behind it, and the race goes on.
+        Run("menu");
+        SearchUntilRace();
+        Run("wait 3.6");
+        TextWriter shown = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        foreach (int i in new[] { 0, 0, 1, 1, 2, 2, 3, 3 })
+        {
+            Racers()[i].transform.position = new Vector3(-4, 1, 0);
+            Run("wait 0.02");
+            Racers()[i].transform.position = new Vector3(0, 0.5f, 0);
+            Run("wait 0.02");
+        }
+        Console.SetOut(shown);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(2, Racers()[3].GetLapCount());
+        Assert.False(Racers()[4].IsPlayerAlive());
+        Assert.Equal(4, GameManager.instance.GetLivePlayerCount());
     }
 
     [Fact]
@@ -318,6 +343,9 @@ public class GameTests
         Run("scene 0");
         Assert.False(Showing<HighlightNearestFace>());
         Assert.True(Showing<GameManager>());
+        // The unloaded scene's managers left no handler behind: a search or a lap reaches one each.
+        Assert.Single(GameManager.StartSearchingEvent.GetInvocationList());
+        Assert.Single(Controller.LapFinishedEvent.GetInvocationList());
     }
 
     [Fact]
