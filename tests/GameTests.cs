@@ -29,6 +29,17 @@ public class GameTests
 
     static Controller[] Racers() => UnityEngine.Object.FindObjectsOfType<Controller>();
 
+    /// <summary>What the game prints to the console while the action runs.</summary>
+    static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        action();
+        Console.SetOut(console);
+        return output.ToString();
+    }
+
     /// <summary>Searches and waits until the race panel opens, when the countdown starts.</summary>
     static void SearchUntilRace()
     {
@@ -264,18 +275,17 @@ public class GameTests
         Run("menu");
         SearchUntilRace();
         Run("wait 3.6");
-        TextWriter shown = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        foreach (int i in new[] { 0, 0, 1, 1, 2, 2, 3, 3 })
+        string printed = Printed(() =>
         {
-            Racers()[i].transform.position = new Vector3(-4, 1, 0);
-            Run("wait 0.02");
-            Racers()[i].transform.position = new Vector3(0, 0.5f, 0);
-            Run("wait 0.02");
-        }
-        Console.SetOut(shown);
-        Assert.DoesNotContain("Exception", log.ToString());
+            foreach (int i in new[] { 0, 0, 1, 1, 2, 2, 3, 3 })
+            {
+                Racers()[i].transform.position = new Vector3(-4, 1, 0);
+                Run("wait 0.02");
+                Racers()[i].transform.position = new Vector3(0, 0.5f, 0);
+                Run("wait 0.02");
+            }
+        });
+        Assert.DoesNotContain("Exception", printed);
         Assert.Equal(2, Racers()[3].GetLapCount());
         Assert.False(Racers()[4].IsPlayerAlive());
         Assert.Equal(4, GameManager.instance.GetLivePlayerCount());
@@ -323,14 +333,10 @@ public class GameTests
     [Fact]
     public void AnalyticsStartsFacebookAndGameAnalytics()
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        Program.Start();
-        Console.SetOut(console);
+        string output = Printed(Program.Start);
         Assert.True(FB.IsInitialized);
-        Assert.Contains("FB.ActivateApp", output.ToString());
-        Assert.Contains("GameAnalytics.Initialize", output.ToString());
+        Assert.Contains("FB.ActivateApp", output);
+        Assert.Contains("GameAnalytics.Initialize", output);
     }
 
     [Fact]
