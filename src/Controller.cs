@@ -163,7 +163,7 @@ public class Controller : MonoBehaviour
 
         ForceArea forceArea = other.GetComponent<ForceArea>();
         if (forceArea != null)
-            forceArea.AddForcceToPlayer(rigid);
+            forceArea.AddForceToPlayer(rigid);
 
         BreakForce breakForce = other.GetComponent<BreakForce>();
         if (breakForce != null)

@@ -14,7 +14,7 @@ public class ForceArea : MonoBehaviour {
 
 	public float forceTime;
 
-	public void AddForcceToPlayer(Rigidbody rigid){
+	public void AddForceToPlayer(Rigidbody rigid){
 		StartCoroutine (StartForce (rigid));
 	}
 

@@ -20,7 +20,7 @@ public class XpManager : MonoBehaviour
     const int fifthPlaceXP = 2;
     const int fourthPlaceXP = 4;
     const int thirdPlaceXP = 7;
-    const int secondhPlaceXP = 10;
+    const int secondPlaceXP = 10;
     const int firstPlaceXP = 15;
 
     private void Awake()
@@ -76,7 +76,7 @@ public class XpManager : MonoBehaviour
         }
         else if (place == 2)
         {
-            CurrentXP += secondhPlaceXP;
+            CurrentXP += secondPlaceXP;
         }
         else if (place == 3)
         {
@@ -158,7 +158,7 @@ public class XpManager : MonoBehaviour
         }
         if (rank == 2)
         {
-            return secondhPlaceXP;
+            return secondPlaceXP;
         }
         if (rank == 3)
         {
