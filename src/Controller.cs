@@ -217,11 +217,6 @@ public class Controller : MonoBehaviour
         return moveDirection;
     }
 
-    public Vector3 GetAnimForward()
-    {
-        return moveDirection;
-    }
-
     public Vector3 GetCamDirection()
     {
         return moveDirection;

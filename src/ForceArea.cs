@@ -25,7 +25,6 @@ public class ForceArea : MonoBehaviour {
 	/// </summary>
 	IEnumerator StartForce(Rigidbody rigid){
 		float timer = 0;
-		int direction = rigid.velocity.x > 0 ? 1 : -1;
 
 		Vector3 startVel = rigid.velocity;
 		while (timer < forceTime) {

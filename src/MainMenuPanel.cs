@@ -112,7 +112,6 @@ public class MainMenuPanel : MonoBehaviour
     public List<Color> GetRandomColors()
     {
         List<Color> randomColors = new List<Color>();
-        int startIndex = UnityEngine.Random.Range(0, colors.Count);
 
         for (int i = 0; i < colors.Count; i++)
         {

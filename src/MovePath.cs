@@ -37,7 +37,6 @@ public class MovePath : MonoBehaviour
         {           
             float distance = Vector3.Distance(player.transform.position, child);
             Vector3 distanceVector = child - player.transform.position;
-            Vector3 forwardVector = player.GetAnimForward().normalized;
             bool hasRaycastHit = CheckRaycast(player.transform.position, child, distanceVector.magnitude);
             if (distance < closestDistance && hasRaycastHit == false)
             {
