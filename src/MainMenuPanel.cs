@@ -58,7 +58,7 @@ public class MainMenuPanel : MonoBehaviour
         // Shows progress within the current level: 150 XP with bounds 100 and 300 gives "50/200"
         // and a fill of 0.25.
         xpBarText.text = (currentXP - xpForCurrentLevel) + "/" + (xpForNextLevel - xpForCurrentLevel);
-        xpBarFillImage.fillAmount = (float)(currentXP - xpForCurrentLevel) / (float)(xpForNextLevel - xpForCurrentLevel);
+        xpBarFillImage.fillAmount = (float)(currentXP - xpForCurrentLevel) / (xpForNextLevel - xpForCurrentLevel);
     }
 
     public void UpdateLeagueIcon()
